@@ -88,7 +88,8 @@ namespace UnityEngine
             foreach ((GameObject obj, double at) in destroys.Where(d => d.at <= time).ToList())
             {
                 destroys.Remove((obj, at));
-                Remove(obj);
+                sceneObjects.Remove(obj);
+                routines.RemoveAll(r => r.owner.gameObject == obj);
             }
             if (sceneToLoad != null)
             {
@@ -97,17 +98,6 @@ namespace UnityEngine
                 destroys.Clear();
                 SceneManager.activeScene = new Scene(sceneToLoad);
                 sceneToLoad = null;
-            }
-        }
-
-        private static void Remove(GameObject obj)
-        {
-            sceneObjects.Remove(obj);
-            routines.RemoveAll(r => r.owner.gameObject == obj);
-            obj.transform.parent = null;
-            foreach (Transform child in obj.transform.children.ToList())
-            {
-                Remove(child.gameObject);
             }
         }
     }

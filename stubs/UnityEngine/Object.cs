@@ -18,7 +18,7 @@ namespace UnityEngine
         /// <summary>Removes a scene object t seconds of game time from now, at the end of a frame.</summary>
         public static void Destroy(Object obj, float t = 0f)
         {
-            Engine.Destroy((obj as GameObject) ?? (obj as Component).gameObject, t);
+            Engine.Destroy((GameObject)obj, t);
         }
 
         /// <summary>Every component of type T on the scene's active objects.</summary>
