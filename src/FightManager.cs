@@ -394,9 +394,9 @@ public class FightManager : MonoBehaviour
         }
         this.fightCanevas.SetActive(false);
         this.cursor.SetActive(false);
-        // Alpha grows by 0.0001 per frame, so full opacity takes 10,000 frames.
+        // Alpha grows by 0.01 per frame, so full opacity takes 100 frames.
         while(this.gameOverBackground.color.a < 1){
-            this.gameOverBackground.color = new Color(1,1,1,this.gameOverBackground.color.a + 0.0001f);
+            this.gameOverBackground.color = new Color(1,1,1,this.gameOverBackground.color.a + 0.01f);
             yield return null;
         }
 
@@ -415,9 +415,11 @@ public class FightManager : MonoBehaviour
         GameObject hpBar = this.nameToHpBar[damageInfo.damageReceiver];
         yield return this.LowerHps(hpBar, damageInfo.newHpValue, damageInfo.maxHp);
 
-        // Only the first foe is checked for death.
-        if(foes[0].hp == 0){
-            yield return this.KillFoe(foes[0]);
+        // ToList iterates a copy because KillFoe removes from foes.
+        foreach(Foe foe in foes.ToList<Foe>()){
+            if(foe.hp == 0){
+                yield return this.KillFoe(foe);
+            }
         }
 
         // ToList iterates a copy because KillPlayer removes from alivePlayers.
@@ -435,14 +437,17 @@ public class FightManager : MonoBehaviour
     private IEnumerator ApplyDamages()
 
     {
-
+        List<Coroutine> damages = new List<Coroutine>();
         while(FightManager.damageInfos.Count != 0){
-            // Every damage entry starts at once instead of one after another, and the fixed 1.25 s
-            // wait below is all the time the animations get.
-            this.StartCoroutine("ApplyDamage", FightManager.damageInfos.Dequeue());
+            // Every damage entry starts at once; the action ends after the fixed 1.25 s wait below
+            // and once every entry, deaths included, is over.
+            damages.Add(this.StartCoroutine("ApplyDamage", FightManager.damageInfos.Dequeue()));
         }
 
         yield return new WaitForSeconds(1.25f);
+        foreach(Coroutine damage in damages){
+            yield return damage;
+        }
     }
 
     private void RefreshFighterIcons(Fighter fighter)

@@ -55,9 +55,8 @@ public class Fighter
         // Damage is divided by the modified defense. Integer division drops the remainder, and a
         // defense that rounds to 0 throws.
         this.hp -= damages/this.GetModifiedStat(StatModifier.Stat.DEFENSE);
-        // Only a negative result triggers Die, so HP landing exactly on 0 clamps nothing and
-        // resets no stats.
-        if(this.hp < 0){
+        // HP stops at 0, and a fighter brought to 0 dies and loses its stat changes.
+        if(this.hp <= 0){
             this.hp = 0;
             this.Die();
         }

@@ -8,11 +8,12 @@ using Xunit;
 /// <summary>Opens the example's fight scene on fresh static state and drives it frame by frame.</summary>
 public static class Fight
 {
-    public static FightManager Open(int mushiHp = 35, int kabutoHp = 30, int kidHp = 40, SystemLanguage language = SystemLanguage.English)
+    public static FightManager Open(int mushiHp = 35, int kabutoHp = 30, int kidHp = 40, SystemLanguage language = SystemLanguage.English, params Foe[] moreFoes)
     {
         FightScene.Open();
         Player.players = new List<Player> { new Mushi { hp = mushiHp }, new Kabuto { hp = kabutoHp } };
         FightManager.foes = new List<Foe> { new AngryKid { hp = kidHp } };
+        FightManager.foes.AddRange(moreFoes);
         FightManager.damageInfos.Clear();
         FightManager.buffInfos.Clear();
         DialogueManager.deactivatedDialogues.Clear();

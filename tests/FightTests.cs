@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -99,6 +100,14 @@ public class FightTests
         Fight.Until(() => Fight.Selecting(fight, "Mushi"));
         Fight.Press(KeyCode.DownArrow, KeyCode.Return, KeyCode.Return);
         Assert.StartsWith("Angry kid uses", fight.actionDisplayer.text);
+
+        // A foe that falls while another stands is removed and does not act.
+        Foe second = new AngryKid { name = "Angry kid 2", hp = 1 };
+        fight = Fight.Open(kidHp: 200, moreFoes: second);
+        Player.players[1].unlockedSkills = new List<string> { "Firecracker" };
+        Fight.Press(KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);
+        Fight.Until(() => Fight.Selecting(fight, "Mushi"));
+        Assert.DoesNotContain(second, FightManager.foes);
     }
 
     [Fact]
@@ -114,6 +123,13 @@ public class FightTests
         Assert.Equal(mushiHp, Player.players[0].hp);
         Assert.Equal(1, Player.players[1].hp);
         Assert.Contains("BlockMarket", DialogueManager.deactivatedDialogues);
+
+        // A countdown longer than the fixed wait still ends the fight before the fallen foe could act.
+        fight = Fight.Open();
+        FightManager.foes[0].statModifiers[StatModifier.Stat.DEFENSE].stage = StatModifier.MIN_STAGE;
+        Fight.Press(KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);
+        Fight.Until(() => SceneManager.GetActiveScene().name == "Village" || fight.actionDisplayer.text.StartsWith("Angry kid uses"));
+        Assert.Equal("Village", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -123,7 +139,7 @@ public class FightTests
         Fight.ItemsUntil(fight, () => !fight.fightCanevas.activeSelf);
 
         Assert.All(Player.players, player => Assert.Equal(player.maxHp, player.hp));
-        Fight.Until(() => fight.gameOverBackground.color.a >= 1f);
+        Fight.Until(() => fight.gameOverBackground.color.a >= 1f, 120);
         Fight.Press(KeyCode.Return);
         Assert.Equal("Cave", SceneManager.GetActiveScene().name);
     }

@@ -67,5 +67,11 @@ public class DamageTests
         kid.TakeDamages(20);
         Assert.Equal(0, kid.hp);
         Assert.Equal(0, kid.statModifiers[StatModifier.Stat.ATTACK].stage);
+
+        kid = new AngryKid { hp = 3 };
+        kid.statModifiers[StatModifier.Stat.ATTACK].stage = 2;
+        kid.TakeDamages(12);
+        Assert.Equal(0, kid.hp);
+        Assert.Equal(0, kid.statModifiers[StatModifier.Stat.ATTACK].stage);
     }
 }

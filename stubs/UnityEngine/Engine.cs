@@ -6,34 +6,37 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
+    /// <summary>A running coroutine; yielding it waits until it has ended.</summary>
+    public sealed class Coroutine
+    {
+        internal MonoBehaviour owner;
+        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal int frame;
+        internal double resumeAt;
+        internal Coroutine awaited;
+    }
+
     internal static class Engine
     {
-        private class Routine
-        {
-            public MonoBehaviour owner;
-            public Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            public int frame;
-            public double resumeAt;
-        }
-
         internal static List<GameObject> sceneObjects = new List<GameObject>();
-        private static List<Routine> routines = new List<Routine>();
+        private static List<Coroutine> routines = new List<Coroutine>();
         private static List<(GameObject obj, double at)> destroys = new List<(GameObject, double)>();
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static string sceneToLoad;
         private static int frame;
         private static double time;
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Routine started = new Routine { owner = owner };
+            Coroutine started = new Coroutine { owner = owner };
             started.stack.Push(routine);
             routines.Add(started);
             Step(started);
+            return started;
         }
 
         /// <summary>Runs the routine until it waits: a nested IEnumerator runs to its end before its caller goes on.</summary>
-        private static void Step(Routine routine)
+        private static void Step(Coroutine routine)
         {
             while (routine.stack.Count > 0)
             {
@@ -50,6 +53,7 @@ namespace UnityEngine
                 }
                 routine.frame = frame;
                 routine.resumeAt = time + ((top.Current as WaitForSeconds)?.seconds ?? 0f);
+                routine.awaited = top.Current as Coroutine;
                 return;
             }
             routines.Remove(routine);
@@ -77,9 +81,10 @@ namespace UnityEngine
             {
                 behaviour.Call("Update");
             }
-            foreach (Routine routine in routines.ToList())
+            foreach (Coroutine routine in routines.ToList())
             {
-                if (routines.Contains(routine) && routine.frame < frame && routine.resumeAt <= time)
+                if (routines.Contains(routine) && routine.frame < frame && routine.resumeAt <= time
+                    && !routines.Contains(routine.awaited))
                 {
                     Step(routine);
                 }

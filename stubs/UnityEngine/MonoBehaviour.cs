@@ -8,17 +8,17 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public void StartCoroutine(string methodName)
+        public Coroutine StartCoroutine(string methodName)
         {
-            StartCoroutine(methodName, null);
+            return StartCoroutine(methodName, null);
         }
 
         /// <summary>Calls this behaviour's method by name and runs it at once up to its first yield.</summary>
-        public void StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             object[] arguments = method.GetParameters().Length == 0 ? null : new object[] { value };
-            Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, arguments));
+            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, arguments));
         }
 
         internal void Call(string methodName)
