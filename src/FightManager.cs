@@ -529,13 +529,13 @@ public class FightManager : MonoBehaviour
 
     #region Action methods
 
-    private IEnumerator AnimateSkill(string skillname, string user)
+    private IEnumerator AnimateSkill(string skillName, string user)
 
     {
         this.skillAnimationBackground.SetActive(true);
         // The skill name doubles as the folder key. For buffs the modifier value is passed as the
         // skill and "StatModifier" as the user.
-        yield return GetComponent<SkillAnimator>().AnimateSkill((skillname,user));
+        yield return GetComponent<SkillAnimator>().AnimateSkill(skillName, user);
         this.skillAnimationBackground.SetActive(false);
     }
 

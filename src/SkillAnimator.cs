@@ -17,21 +17,19 @@ public class SkillAnimator : MonoBehaviour
         
     }
 
-    public IEnumerator AnimateSkill((string skillName, string user) data)
+    public IEnumerator AnimateSkill(string skillName, string user)
 
     {
-        string skillName = data.skillName;
-        string user = data.user;
         // The prefab path is built from user, skill and a "_0" suffix, and Resources.Load needs a
         // matching asset.
         GameObject sprite = Instantiate(Resources.Load<GameObject>("Sprites/Animations/Skills/"+user+"/"+skillName+"/"+skillName+"_0"), new Vector3(0,-0.255f,0), Quaternion.identity);
 
         sprite.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
-        // Despite the name, this is the duration in seconds of the first layer's current state,
-        // used both to destroy the effect and as the wait time.
-        float spriteWidth = sprite.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
-        Destroy(sprite, spriteWidth);
-        yield return new WaitForSeconds(spriteWidth);
+        // The duration in seconds of the first layer's current state, used both to destroy the
+        // effect and as the wait time.
+        float animationLength = sprite.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
+        Destroy(sprite, animationLength);
+        yield return new WaitForSeconds(animationLength);
 
     }
 }
