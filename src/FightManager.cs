@@ -109,9 +109,9 @@ public class FightManager : MonoBehaviour
         public string statusReceiver;
         public string statusName;
 
-        public StatusInfo(string _statusReceiver, string _iconName){
+        public StatusInfo(string _statusReceiver, string _statusName){
             this.statusReceiver = _statusReceiver;
-            this.statusName = _iconName;
+            this.statusName = _statusName;
         }
     }
 
@@ -349,7 +349,7 @@ public class FightManager : MonoBehaviour
     private void UpdateHpBarSlider(GameObject hpBar, int currentHpValue, int maxHp)
 
     {
-        hpBar.GetComponent<Slider>().value = (float)currentHpValue/(float)maxHp;
+        hpBar.GetComponent<Slider>().value = (float)currentHpValue/maxHp;
     }
 
     private IEnumerator LowerHps(GameObject hpBar, int newHpValue, int maxHp)
